@@ -57,9 +57,9 @@ public class CompleteFubenGUI : IGUI
             
             //首通
             LoadAwardIcon(firstAwards);
-            // First-clear rewards are granted only in the ECannotget state. In any other state
-            // they are still listed on screen but not given again.
-            if (firstAwardState == EFirstAwardState.ECannotget )
+            // First-clear rewards are granted only in the ECanget state (a first clear with all
+            // three conditions met). In any other state they are still listed but not given.
+            if (firstAwardState == EFirstAwardState.ECanget )
             {
                 HandleGetAward(firstAwards, PlayerManager.currRecord.doubleDrop);
             }

@@ -245,6 +245,22 @@ public class NetManager
 		string JSONData = GetResponseData(jsonRequestData, GET_ROBOT, 9000);
 		
 		NetReq req = new NetReq(NetReq.ATHLETICS_INTO);
+		try
+		{
+			JsonData temp = JsonMapper.ToObject(JSONData);
+			req.iResult = (int)temp["result"];
+			if(req.iResult == 0)
+			{
+				req.ids = JsonMapper.ToObject<Dictionary<string, string>>(temp["player_ids"].ToJson());
+			}
+			netReqs.Enqueue(req);
+			isReq = true;
+		}
+		catch(Exception e)
+		{
+			isReq = false;
+			Debuger.LogError(e.ToString());
+		}
 	}
 	
 	public void A_AAG()
@@ -615,6 +631,12 @@ public class NetManager
 		ELogin,
 		EExit,
 		EPay,
+		EControlNoMask,
+	}
+
+	public enum CtrlMask : byte
+	{
+		EControlPlayer = 1,
 	}
 
 	public static uint str_sign_seed = MurmurHash(System.Text.Encoding.UTF8.GetBytes("www.studio.example"), 0);

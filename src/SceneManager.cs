@@ -750,7 +750,7 @@ public class SceneManager : MonoBehaviour {
     /// </summary>
     /// <param name="type">成就类型</param>
     /// <param name="parm">数组形式的参数</param>
-    public void CheckCondition(EConditionType type, double[] parm = null)
+    public void CheckCondition(EConditionType type, params double[] parm)
     {
         if (sceneCore != null) sceneCore.CheckCondition(type,parm);
     }	

@@ -279,7 +279,7 @@ public class StoryGUI : IGUI
 
     public void GUIEvent(int eventType)
     {
-        Control.guiManager.currentEventType = eventType;
+        Control.guiManager.currentGUIEventType = eventType;
         if (!gdata.isFocus)
         {
             return;

@@ -248,7 +248,7 @@ public class StoryGUI_EN : IGUI
 	}
 	public void GUIEvent(int eventType)
 	{
-		Control.guiManager.currentEventType = eventType;
+		Control.guiManager.currentGUIEventType = eventType;
 		
 		if (!gdata.isFocus) return;
         if (!Control.myGuideManager.CanTriggerUiEvent(false)) return;

@@ -1,0 +1,253 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Threading;
+
+/// <summary>
+/// Keeps the open windows as a stack: the newest is drawn last and holds the focus. Closing is
+/// put off until the running Action or Draw pass ends, because screens go on using their data
+/// after closing themselves. Opens from worker threads wait for the main loop.
+/// </summary>
+public class GUIManager
+{
+    /// <summary>
+    /// Matrix of the scene-level UI; identity, as Utils.scaleX and scaleY are 1.
+    /// </summary>
+    public static Matrix4x4 gui_matrix = Matrix4x4.identity;
+
+    public List<GUIResource> guiResources = new List<GUIResource>();
+
+    /// <summary>
+    /// The last event type a screen handled, recorded before its guide check.
+    /// </summary>
+    public int currentGUIEventType;
+
+    private List<IGUI> guiList = new List<IGUI>();
+    private List<IGUI> closingList = new List<IGUI>();
+    private List<IGUI> pendingOpen = new List<IGUI>();
+    private int iPassDepth;
+    private int iMainThreadId;
+
+    public GUIManager()
+    {
+        iMainThreadId = Thread.CurrentThread.ManagedThreadId;
+    }
+
+    public void OpenGUI(IGUI gui)
+    {
+        if (Thread.CurrentThread.ManagedThreadId != iMainThreadId)
+        {
+            lock (pendingOpen)
+            {
+                pendingOpen.Add(gui);
+            }
+            return;
+        }
+
+        gui.Init();
+        // In the stack before Open, so a window its Open opens goes above it.
+        guiList.Add(gui);
+        gui.SetGUIResourceList();
+        gui.Open();
+        ResetFocus();
+    }
+
+    /// <summary>
+    /// Closes the oldest open window with this id.
+    /// </summary>
+    public void CloseGUI(int id)
+    {
+        RunPendingOpen();
+        IGUI gui = Find(id);
+        if (gui == null)
+        {
+            return;
+        }
+        closingList.Add(gui);
+        if (iPassDepth == 0)
+        {
+            RunClose();
+        }
+        else
+        {
+            ResetFocus();
+        }
+    }
+
+    public void CloseAllGUI()
+    {
+        RunPendingOpen();
+        foreach (IGUI gui in guiList)
+        {
+            if (!closingList.Contains(gui))
+            {
+                closingList.Add(gui);
+            }
+        }
+        if (iPassDepth == 0)
+        {
+            RunClose();
+        }
+    }
+
+    /// <summary>
+    /// Sees windows queued by other threads too: they are opened first.
+    /// </summary>
+    public IGUI FindGUI(int id)
+    {
+        RunPendingOpen();
+        return Find(id);
+    }
+
+    /// <summary>
+    /// Tips do not count: they only float over the screen.
+    /// </summary>
+    public bool IsHaveOpenGUI()
+    {
+        RunPendingOpen();
+        foreach (IGUI gui in guiList)
+        {
+            if (!closingList.Contains(gui) && !IsTip(gui))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Called by PropsManager whenever the player's props change.
+    /// </summary>
+    public void PropModify()
+    {
+        foreach (IGUI gui in guiList.ToArray())
+        {
+            if (gui is IPropModify && !closingList.Contains(gui))
+            {
+                ((IPropModify)gui).PropModifyEvent();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Per frame, from Control.Update: every open window's Action, focused or not.
+    /// </summary>
+    public void Action()
+    {
+        RunPendingOpen();
+        iPassDepth++;
+        foreach (IGUI gui in guiList.ToArray())
+        {
+            if (!closingList.Contains(gui))
+            {
+                gui.Action();
+            }
+        }
+        iPassDepth--;
+        if (iPassDepth == 0)
+        {
+            RunClose();
+        }
+    }
+
+    /// <summary>
+    /// Per GUI pass, from Control.OnGUI: draws bottom up. Outside Repaint only the focused window
+    /// draws, so a covered window's button cannot take the click meant for the top one.
+    /// </summary>
+    public void Draw()
+    {
+        bool isRepaint = Event.current == null || Event.current.type == EventType.Repaint;
+        iPassDepth++;
+        foreach (IGUI gui in guiList.ToArray())
+        {
+            if (closingList.Contains(gui))
+            {
+                continue;
+            }
+            if (isRepaint || gui.GetGUIData().isFocus)
+            {
+                gui.Draw();
+            }
+        }
+        iPassDepth--;
+        if (iPassDepth == 0)
+        {
+            RunClose();
+        }
+    }
+
+    private IGUI Find(int id)
+    {
+        foreach (IGUI gui in guiList)
+        {
+            if (!closingList.Contains(gui) && gui.GetGUIData().id == id)
+            {
+                return gui;
+            }
+        }
+        return null;
+    }
+
+    private static bool IsTip(IGUI gui)
+    {
+        return gui.GetGUIData().id == (int)GUIID.TIPS_INFO_GUI;
+    }
+
+    private void RunPendingOpen()
+    {
+        if (Thread.CurrentThread.ManagedThreadId != iMainThreadId)
+        {
+            return;
+        }
+        IGUI[] toOpen;
+        lock (pendingOpen)
+        {
+            toOpen = pendingOpen.ToArray();
+            pendingOpen.Clear();
+        }
+        foreach (IGUI gui in toOpen)
+        {
+            OpenGUI(gui);
+        }
+    }
+
+    private void RunClose()
+    {
+        if (closingList.Count == 0)
+        {
+            return;
+        }
+        // A Close that closes another window only queues it; the loop takes it next.
+        iPassDepth++;
+        while (closingList.Count > 0)
+        {
+            IGUI gui = closingList[0];
+            closingList.RemoveAt(0);
+            guiList.Remove(gui);
+            gui.Close();
+        }
+        iPassDepth--;
+        ResetFocus();
+    }
+
+    /// <summary>
+    /// The highest window that is neither closing nor a tip gets the focus, the others lose it.
+    /// </summary>
+    private void ResetFocus()
+    {
+        IGUI top = null;
+        foreach (IGUI gui in guiList)
+        {
+            if (!closingList.Contains(gui) && !IsTip(gui))
+            {
+                top = gui;
+            }
+        }
+        foreach (IGUI gui in guiList)
+        {
+            if (!closingList.Contains(gui))
+            {
+                gui.SetFoucs(gui == top);
+            }
+        }
+    }
+}

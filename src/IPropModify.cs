@@ -1,0 +1,7 @@
+/// <summary>
+/// A window that refreshes itself when the player's props change; GUIManager.PropModify calls it.
+/// </summary>
+public interface IPropModify
+{
+    void PropModifyEvent();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// TipsInfoGUI's event types.
+/// </summary>
+public enum TipsInfoGUIEventType
+{
+    CLOSE = 0,
+}
