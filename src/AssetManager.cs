@@ -34,6 +34,7 @@ public class AssetManager
         if (SceneManager.sceneCore.eSceneType != ESceneType.EScene)
         {
             Control.fightGUI.Open();
+            Control.inputManager.SetJoystickObject(true);
         }
         isFinishLoadFirstBorn = true;
     }

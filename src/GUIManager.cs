@@ -155,7 +155,7 @@ public class GUIManager
     /// </summary>
     public void Draw()
     {
-        bool isRepaint = Event.current == null || Event.current.type == EventType.Repaint;
+        bool isRepaint = Event.current.type == EventType.Repaint;
         iPassDepth++;
         foreach (IGUI gui in guiList.ToArray())
         {

@@ -13,7 +13,7 @@ public class SceneInfo
 
     public static event SceneLoadDoneCallFunc OnSceneLoadDone;
 
-    public string strName;
+    private string strName;
     public bool isDone;
     private int iFrames;
 
@@ -45,6 +45,11 @@ public class SceneInfo
         if (PlayerManager.playerGameObject != null)
         {
             Control.sceneManager.SetCameraTarget(PlayerManager.playerGameObject.transform);
+        }
+        // A level opens with the warning of its kind (boss, guard or destroy the towers).
+        if (PlayerManager.IsInFuben)
+        {
+            Control.fightGUI.SetBossWarning((CheckpointType)SceneManager.sceneCore.bSmallType);
         }
 
         isDone = true;

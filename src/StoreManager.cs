@@ -279,8 +279,6 @@ public static class StoreManager
         StoreGUI store = Control.guiManager.FindGUI((int)EGUIWindow.StoreGUI) as StoreGUI;
         if (store != null)
         {
-            // Going through another tab rebuilds the list, so the moved gift shows first.
-            store.SetShowTab(EStoreType.EProps);
             store.SetShowTab(EStoreType.EGift);
         }
         else

@@ -14,7 +14,7 @@ public class VisualManager
 
     public void PlaySpecialEffectBundle(Transform target, string strEffect, string strSound)
     {
-        Debuger.Log(string.Format("effect {0} on {1}", strEffect, target != null ? target.name : string.Empty));
+        Debuger.Log(string.Format("effect {0} on {1}", strEffect, target != null ? target.gameObject.name : string.Empty));
         if (!string.IsNullOrEmpty(strSound))
         {
             Control.audioManager.PlaySound(strSound, 0f, 0f);

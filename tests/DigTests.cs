@@ -89,6 +89,7 @@ public class DigTests
         StartInLobby();
         DigManager.iOneDigTime = DigManager.iFreeOneDigTime;
         PlayerManager.currRecord.Ingot = DigManager.iOneDigPrice - 1;
+        Play.Frames(1);
         ClickDrawn(CommonStyle.orangeSquareBtnStyle.name);
         Play.Frames(2);
         Assert.True(Play.Has("元宝不足"));

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using ComponentEngine;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A level as the player fights it, and the wave, partition and boss rules of the monster manager
+/// The fight of a level on its own, and the wave, partition and boss rules of the monster manager
 /// that SceneManager drives (levels 101 normal: waves 11, 12 then partition 2; 102 boss at 12).
 /// </summary>
 public class EngineTests
@@ -47,25 +48,25 @@ public class EngineTests
     }
 
     [Fact]
-    public void NormalLevelFightsUntilTheLastPartitionIsCleared()
+    public void MonstersAndThePetFightOnTheirOwnAndTheHeroWalks()
     {
         EnterLevel(NORMAL);
-        int iStartHp = PlayerManager.playerFightAttr.iCurrHp;
-        Assert.True(Play.Has("波数1/2"));
+        int iHeroHp = PlayerManager.playerFightAttr.iCurrHp;
+        int iMonsterHp = Living(EUnitType.EMonster).Sum(u => u.CombatPart.iCurrHp);
+        Assert.True(PetManager.pets[0].unitCore != null);
 
-        // Tap the attack twice a second, as a player would, until the level is won.
-        for (int i = 0; i < 240 && !SceneManager.hadFinishFuben; i++)
-        {
-            Attack();
-            Play.Frames(15);
-        }
+        // The joystick held to the right walks the hero.
+        float x = PlayerManager.playerPos.CurrPosition.x;
+        EngineLoop.Press(190, 520);
+        Play.Frames(15);
+        EngineLoop.Release();
+        Play.Frames(1);
+        Assert.NotEqual(x, PlayerManager.playerPos.CurrPosition.x);
 
-        Assert.True(SceneManager.hadFinishFuben);
-        Assert.Equal(2, SceneManager.sceneCore.iCurrPartition);
-        Assert.Empty(Living(EUnitType.EMonster));
-        // The monsters struck back, and the player lived through it.
-        Assert.InRange(PlayerManager.playerFightAttr.iCurrHp, 1, iStartHp - 1);
-        Assert.True(SceneManager.sceneCore.finishCondition[0].IsDone);
+        // Each second the monsters strike the hero's side and the pet strikes back.
+        Play.Wait(3);
+        Assert.True(PlayerManager.playerFightAttr.iCurrHp < iHeroHp);
+        Assert.True(Living(EUnitType.EMonster).Sum(u => u.CombatPart.iCurrHp) < iMonsterHp);
     }
 
     [Fact]

@@ -207,6 +207,8 @@ public class GuiTests
             ("ui_main_award", EGUIWindow.AwardGUI),
             ("ui_main_giftstore", EGUIWindow.StoreGUI),
             ("ui_main_dig", EGUIWindow.DigGUI),
+            ("ui_main_vipgift", EGUIWindow.StoreGUI),
+            ("ui_main_timegift", EGUIWindow.StoreGUI),
         };
         foreach (var (tex, id) in buttons)
         {

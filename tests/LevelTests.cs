@@ -231,14 +231,16 @@ public class LevelTests
         Assert.False(PlayerManager.IsInFuben || Control.IsPause);
     }
 
-    // First-clear reward (10 ingots in 青石村) only for a clear with all three conditions, once.
+    // First-clear reward (10 ingots in 青石村) only for a clear with all three conditions, once;
+    // doubled with the double drop.
     [Fact]
     public void FirstClearRewardNeedsAllThreeConditionsAndComesOnce()
     {
         NewLobby();
-        int[] aExpect = { 0, 10, 0 };
+        int[] aExpect = { 0, 20, 0 };
         for (int i = 0; i < aExpect.Length; i++)
         {
+            PlayerManager.currRecord.doubleDrop = i == 1;
             Enter("青石村");
             Immortal();
             // A clear after 90 s misses the "90秒内通关" condition.

@@ -19,12 +19,18 @@ public class NetTests
     private static readonly string[] CODES = { "GIFT888 A 2099-12-31 1001:2,1:500", "GIFT999 A 2099-12-31 2:50",
                                                "OLD2013 B 2013-12-31 1:100" };
 
-    // A lobby with a fresh server state (no code used, no award claimed).
+    // A lobby with a fresh server state (no code used, no award claimed), once the game login of
+    // the start is answered (requests are refused while one runs).
     private static void Lobby()
     {
+        GameServer.Start(Config.serverUrl, CODES);
         Play.NewGame();
         Play.SkipStory();
-        GameServer.Start(Config.serverUrl, CODES);
+        for (int i = 0; i < 300 && Control.netManager.isReq; i++)
+        {
+            Thread.Sleep(10);
+            Play.Frames(1);
+        }
     }
 
     // Waits (in real time, as the request runs on a worker thread) for the wait window the

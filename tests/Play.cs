@@ -24,8 +24,7 @@ public static class Play
     [ModuleInitializer]
     internal static void Setup()
     {
-        string strDir = Path.GetDirectoryName(PrefsFile);
-        Directory.CreateDirectory(strDir);
+        string strDir = Directory.CreateDirectory(Path.GetDirectoryName(PrefsFile)).FullName;
         AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(strDir, true);
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", PrefsFile);
         // A free loopback port, so test runs side by side do not collide.
@@ -41,14 +40,14 @@ public static class Play
     {
         File.Delete(PrefsFile);
         Start();
-        Until(() => Open(EGUIWindow.StoryGUI) && Drawn(), "the story");
+        Until(() => Open(EGUIWindow.StoryGUI) && EngineLoop.Drawn.Count > 0, "the story");
     }
 
     // Starts again on the save; runs until the lobby shows.
     public static void Restart()
     {
         Start();
-        Until(() => Open(EGUIWindow.EWdt_MainGUI) && Drawn(), "the lobby");
+        Until(() => Open(EGUIWindow.EWdt_MainGUI) && EngineLoop.Drawn.Count > 0, "the lobby");
     }
 
     public static void SkipStory()
@@ -91,22 +90,21 @@ public static class Play
             AppDomain.CurrentDomain.ProcessExit += (s, e) => GameServer.Stop();
         }
         EngineLoop.Reset();
+        // A new process would start without the exit question a quitting test left open.
+        ExitGameGUI.ShowExitQuestion = false;
         new GameObject("Control").AddComponent<Control>();
     }
 
+    // A button or label first; else a texture of that name (image-only buttons lie on one).
     private static EngineLoop.DrawItem Find(string text)
     {
-        return EngineLoop.Drawn.LastOrDefault(d => d.kind != "texture" && d.text == text);
+        return EngineLoop.Drawn.LastOrDefault(d => d.kind != "texture" && d.text == text)
+            ?? EngineLoop.Drawn.LastOrDefault(d => d.text == text);
     }
 
     private static bool Open(EGUIWindow id)
     {
         return Control.guiManager.FindGUI((int)id) != null;
-    }
-
-    private static bool Drawn()
-    {
-        return EngineLoop.Drawn.Count > 0;
     }
 
     private static void Until(Func<bool> done, string what)

@@ -60,20 +60,16 @@ namespace ComponentEngine
         public Action<int> guideTrigger;
         public Func<int, int, bool> summonTrigger;
 
-        private bool isClient;
         private List<BaseComponent> components = new List<BaseComponent>();
         private List<DomeUnitCore> units = new List<DomeUnitCore>();
         private static int iNextUnitId = 100001;
         private int iStep;
-        private float fJoystickX;
-        private float fJoystickY;
         private Action onComplete;
         private Action onFailed;
         private bool isEnded;
 
         public DomeSceneCore(bool client)
         {
-            isClient = client;
         }
 
         public T AddComponent<T>() where T : BaseComponent, new()
@@ -226,10 +222,9 @@ namespace ComponentEngine
         #endregion
 
         #region 输入
+        // The hero walks through ReceiveMoveInput; the raw axes are not needed.
         public void JoystickInput(float x, float y)
         {
-            fJoystickX = x;
-            fJoystickY = y;
         }
 
         public void ReceiveMoveInput(Vector3 from, Vector3 to, EMoveType type, bool flag)
@@ -314,7 +309,8 @@ namespace ComponentEngine
 
         public void FixedUpdate()
         {
-            if (GamePause)
+            // A level ended by its conditions fights no more.
+            if (GamePause || isEnded)
             {
                 return;
             }

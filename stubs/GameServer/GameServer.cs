@@ -93,29 +93,32 @@ public static class GameServer
         HttpListener own = (HttpListener)state;
         while (own.IsListening)
         {
-            HttpListenerContext context;
+            // A request cut off (Stop closes the listener with it, or the game gave up) goes unanswered.
             try
             {
-                context = own.GetContext();
+                Reply(own.GetContext());
             }
             catch (Exception)
             {
-                return;
             }
-            string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-            string path = context.Request.Url.AbsolutePath.Substring(strBase.Length);
-            string answer;
-            lock (locker)
-            {
-                answer = Answer(path, body);
-            }
-            Console.Error.WriteLine("GameServer " + path + " " + body + " -> " + answer);
-            context.Response.StatusCode = answer == null ? 404 : 200;
-            byte[] bytes = Encoding.UTF8.GetBytes(answer ?? string.Empty);
-            context.Response.ContentType = "application/json; charset=utf-8";
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
         }
+    }
+
+    private static void Reply(HttpListenerContext context)
+    {
+        string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+        string path = context.Request.Url.AbsolutePath.Substring(strBase.Length);
+        string answer;
+        lock (locker)
+        {
+            answer = Answer(path, body);
+        }
+        Console.Error.WriteLine("GameServer " + path + " " + body + " -> " + answer);
+        context.Response.StatusCode = answer == null ? 404 : 200;
+        byte[] bytes = Encoding.UTF8.GetBytes(answer ?? string.Empty);
+        context.Response.ContentType = "application/json; charset=utf-8";
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        context.Response.Close();
     }
 
     private static string Answer(string path, string body)

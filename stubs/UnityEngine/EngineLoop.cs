@@ -197,11 +197,13 @@ namespace UnityEngine
             pendingKey = key;
         }
 
-        // Sends OnApplicationQuit to every behaviour, as the player does when it closes.
+        // What the player does when it closes: OnApplicationQuit to every behaviour, then the
+        // PlayerPrefs are written.
         public static void Quit()
         {
             foreach (MonoBehaviour mb in Behaviours(false))
                 Send(mb, "OnApplicationQuit");
+            PlayerPrefs.Save();
         }
 
         /// <summary>
