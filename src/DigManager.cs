@@ -38,7 +38,7 @@ public static class DigManager
     /// <summary>
     /// A new day starts the counters again.
     /// </summary>
-    public static void CheckDay()
+    private static void CheckDay()
     {
         if (strDigDay != Today())
         {

@@ -144,7 +144,7 @@ public static class FashionManagr
             }
             foreach (AffectAttr attr in f.attrs)
             {
-                sumAttrList.Add(new AffectAttr(attr.eAttrType, attr.AffectValue));
+                sumAttrList.Add(attr);
                 AffectAttr sum;
                 if (!merged.TryGetValue(attr.eAttrType, out sum))
                 {

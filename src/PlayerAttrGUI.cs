@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 角色属性界面: the player's level, experience, power score and stats.
+/// 角色属性界面: the player's level, experience, power score and main stats.
 /// </summary>
 public class PlayerAttrGUI : IGUI
 {
@@ -82,12 +82,8 @@ public class PlayerAttrGUI : IGUI
         }
         GUI.DrawTexture(expRect, guiRes.images[7]);
         GUI.Label(guiRes.rects[6], strExp, CommonText.str18middleStyles[0]);
-        GUI.Label(guiRes.rects[10], string.Format(S._("战斗力:{0}"), PlayerManager.TotalScore), CommonText.str20leftStyles[0]);
-        GUI.Label(guiRes.rects[11], string.Format(S._("生命:{0}"), p.MaxHP), CommonText.str20leftStyles[0]);
-        GUI.Label(guiRes.rects[12], string.Format(S._("攻击:{0}"), p.Attack), CommonText.str20leftStyles[0]);
-        GUI.Label(guiRes.rects[13], string.Format(S._("防御:{0}"), p.Defense), CommonText.str20leftStyles[0]);
-        GUI.Label(guiRes.rects[14], string.Format(S._("暴击:{0}"), p.iCrit), CommonText.str20leftStyles[0]);
-        GUI.Label(guiRes.rects[15], string.Format(S._("闪避:{0}"), p.iDodge), CommonText.str20leftStyles[0]);
+        GUI.Label(guiRes.rects[10], string.Format(S._("战斗力:{0} 生命:{1} 攻击:{2} 防御:{3}"),
+            PlayerManager.TotalScore, p.MaxHP, p.Attack, p.Defense), CommonText.str20leftStyles[0]);
     }
 
     public void GUIEvent(int eventType)

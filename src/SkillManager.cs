@@ -6,8 +6,8 @@ using System.Collections.Generic;
 public class SkillManager
 {
     private Dictionary<int, SkillItem> allSkill = new Dictionary<int, SkillItem>();
+    // Skills whose visuals are loaded for the current level (0: the shared ones).
     private List<int> loadedVisuals = new List<int>();
-    private bool isCommonLoaded;
 
     /// <summary>
     /// ti_jineng.dat: id, name, target skill, type, cold time, state, get text, icon,
@@ -100,12 +100,11 @@ public class SkillManager
 
     public void LoadCommonVisual()
     {
-        isCommonLoaded = true;
+        LoadSkillVisual(0, EAssetType.EPersonal);
     }
 
     public void FreeSkillDatas()
     {
         loadedVisuals.Clear();
-        isCommonLoaded = false;
     }
 }

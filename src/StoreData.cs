@@ -204,6 +204,7 @@ public class StoreData
         }
         iHadBuyTime++;
         RewardManager.CheckDayMiisionCondition(DayMissionType.EBuyGoods);
+        RewardManager.CheckAchieveMiisionCondition(AchievementType.EBuyGoods);
         Control.netManager.A_SL(NetManager.LogType.EPay, 0, (byte)ConsumeType, iPrice, from + ":" + strName);
         StoreManager.Reset();
         Control.guiManager.PropModify();

@@ -53,7 +53,7 @@ public class DigTests
         Assert.Equal(iPotion + 2, PropsManager.GetPropsCount(1001));
         Assert.Equal(30, PlayerManager.currRecord.Ingot);
 
-        // The free dig is used: the same screen digs again for the price shown.
+        // Then the same screen digs for the price shown.
         Assert.True(Play.Has(DigManager.iOneDigPrice.ToString()));
         Play.ClickText("挖宝一次");
         Play.Wait(1.2f);
@@ -137,7 +137,7 @@ public class DigTests
         DigManager.LoadDigState();
         Assert.Equal(0, DigManager.iOneDigTime + DigManager.iTenDigTime);
 
-        // A day that ends while playing: the next dig is free again.
+        // A day ending while playing: the next dig is free.
         DigManager.iOneDigTime = 3;
         DigManager.strDigDay = "2000-01-01";
         PlayerManager.currRecord.Ingot = 0;

@@ -31,6 +31,11 @@ public class EngineTests
         return SceneManager.sceneCore.Units.Where(u => u.uType == type && !u.IsDead).ToList();
     }
 
+    private static int SideHp(bool enemy)
+    {
+        return SceneManager.sceneCore.Units.Where(u => u.isEnemy == enemy).Sum(u => u.CombatPart.iCurrHp);
+    }
+
     // The normal attack, as the HUD's first skill button sends it.
     private static void Attack()
     {
@@ -51,8 +56,8 @@ public class EngineTests
     public void MonstersAndThePetFightOnTheirOwnAndTheHeroWalks()
     {
         EnterLevel(NORMAL);
-        int iHeroHp = PlayerManager.playerFightAttr.iCurrHp;
-        int iMonsterHp = Living(EUnitType.EMonster).Sum(u => u.CombatPart.iCurrHp);
+        int iSideHp = SideHp(false);
+        int iMonsterHp = SideHp(true);
         Assert.True(PetManager.pets[0].unitCore != null);
 
         // The joystick held to the right walks the hero.
@@ -65,8 +70,8 @@ public class EngineTests
 
         // Each second the monsters strike the hero's side and the pet strikes back.
         Play.Wait(3);
-        Assert.True(PlayerManager.playerFightAttr.iCurrHp < iHeroHp);
-        Assert.True(Living(EUnitType.EMonster).Sum(u => u.CombatPart.iCurrHp) < iMonsterHp);
+        Assert.True(SideHp(false) < iSideHp);
+        Assert.True(SideHp(true) < iMonsterHp);
     }
 
     [Fact]

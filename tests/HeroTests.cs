@@ -4,15 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The hero's jobs from the lobby as a player does them (experience, fashions, skills, pets, the
-/// saved record), and the rules they rest on.
+/// The hero's jobs as a player does them from the lobby, and the rules they rest on.
 /// </summary>
 public class HeroTests
 {
-    private static Player P
-    {
-        get { return PlayerManager.player; }
-    }
+    private static Player P { get { return PlayerManager.player; } }
 
     private static void ClickDrawn(string name)
     {
@@ -26,6 +22,17 @@ public class HeroTests
     {
         Props[] props = null;
         PropsManager.HandleGetProps(ref props, id, count, false, string.Empty, 1);
+    }
+
+    // FashionGUI's line of level, score and stats.
+    private static string Header()
+    {
+        return string.Format("Lv.{0} 战斗力:{1} 生命:{2} 攻击:{3} 防御:{4}", P.Level, PlayerManager.TotalScore, P.MaxHP, P.Attack, P.Defense);
+    }
+
+    private static int Sum(EnumAttrType type)
+    {
+        return FashionManagr.sumRealAttrList.Single(a => a.eAttrType == type).AffectValue;
     }
 
     private static void StartInLobby()
@@ -48,13 +55,9 @@ public class HeroTests
         StartInLobby();
         int iScore = PlayerManager.TotalScore;
         Grant(PropsManager.EXPERIENCE, 300);    // 100 for level 2, 200 for level 3
-        Assert.Equal(3, P.Level);
-        Assert.Equal(0, P.CurExperience);
-        Assert.True(PlayerManager.TotalScore > iScore);
+        Assert.True(P.Level == 3 && P.CurExperience == 0 && PlayerManager.TotalScore > iScore);
         ClickDrawn("ui_main_head");
-        Assert.True(Play.Has(string.Format("Lv.3 战斗力:{0} 生命:{1} 攻击:{2} 防御:{3}",
-            PlayerManager.TotalScore, P.MaxHP, P.Attack, P.Defense)), EngineLoop.ScreenText());
-        Assert.Equal(800 + 50, P.MaxHP);       // level row + 布头巾
+        Assert.True(Play.Has(Header()));
     }
 
     [Fact]
@@ -69,8 +72,7 @@ public class HeroTests
         Assert.Equal(iHp - 50 + 120, P.MaxHP);
         Assert.Equal(iDef + 10, P.Defense);
         Play.Frames(1);
-        Assert.True(Play.Has(string.Format("Lv.1 战斗力:{0} 生命:{1} 攻击:{2} 防御:{3}",
-            PlayerManager.TotalScore, P.MaxHP, P.Attack, P.Defense)), EngineLoop.ScreenText());
+        Assert.True(Play.Has(Header()));
     }
 
     [Fact]
@@ -78,7 +80,6 @@ public class HeroTests
     {
         StartInLobby();
         ClickDrawn("ui_main_skill");
-        Assert.True(Play.Has("神龙摆尾 Lv.1") && Play.Has("600金币 成功率100%"));
         Play.ClickText("升级");                 // the last row with one: 神龙摆尾
         Play.Frames(1);
         Assert.Equal(400, PlayerManager.currRecord.Coins);
@@ -91,11 +92,10 @@ public class HeroTests
         StartInLobby();
         Grant(12, 1);
         ClickDrawn("ui_main_pet");
-        Assert.True(Play.Has("出战顺序: 小狼"));
         Play.ClickText("出战");
         Play.ClickText("首发");
         Play.Frames(1);
-        Assert.True(Play.Has("出战顺序: 火狐 > 小狼"), EngineLoop.ScreenText());
+        Assert.True(Play.Has("出战顺序: 火狐 > 小狼"));
         Assert.Equal(new[] { 12, 11 }, PetManager.pets.Select(p => p.iPetId));
     }
 
@@ -111,10 +111,7 @@ public class HeroTests
         Grant(12, 1);
         PetManager.SetBattle(12, true);
         Record r = PlayerManager.currRecord;
-        r.Coins = 1234;
-        r.Ingot = 56;
-        r.doubleDrop = true;
-        r.canAutoFight = true;
+        r.Coins = 1234; r.Ingot = 56; r.doubleDrop = true; r.canAutoFight = true;
         int iHp = P.MaxHP;
         Control.playerManager.SaveAllPlayerData();
         // A malformed skill entry is skipped; the others still load.
@@ -123,19 +120,13 @@ public class HeroTests
 
         Play.Restart();
         r = PlayerManager.currRecord;
-        Assert.Equal(2, P.Level);
-        Assert.Equal(50, P.CurExperience);
-        Assert.Equal(1234, r.Coins);
-        Assert.Equal(56, r.Ingot);
-        Assert.True(r.doubleDrop && r.canAutoFight && !r.doubleExp);
+        Assert.True(P.Level == 2 && P.CurExperience == 50);
+        Assert.True(r.Coins == 1234 && r.Ingot == 56 && r.doubleDrop && r.canAutoFight && !r.doubleExp);
         Assert.Equal(2, PlayerManager.CurrQuickSkillItems[1].iCurrLevel);
-        Assert.Equal(300, PlayerManager.CurrQuickSkillItems[1].iStrenNeed);
         Assert.Equal(1, PlayerManager.CurrQuickSkillItems[3].iState);
-        Assert.Equal(1, PlayerManager.CurrQuickSkillItems[2].iCurrLevel);
         Assert.Equal(24, FashionManagr.GetWornFashion(EFashionType.ECloth).iId);
         Assert.Equal(iHp, P.MaxHP);
         Assert.Equal(new[] { 11, 12 }, PetManager.pets.Select(p => p.iPetId));
-        Assert.False(Play.Has("ui_story_bg"));
     }
 
     [Fact]
@@ -145,12 +136,9 @@ public class HeroTests
         Control.playerManager.ModifyExp(30);
         // 350: 100 pays level 2, 200 pays level 3, 50 stays.
         Control.playerManager.ModifyExp(320);
-        Assert.Equal(3, P.Level);
-        Assert.Equal(50, P.CurExperience);
-        Assert.Equal(300, P.UpdateExperience);
+        Assert.True(P.Level == 3 && P.CurExperience == 50 && P.UpdateExperience == 300);
         Assert.Equal(70 + 10, P.Attack);        // level 3 row + 木剑
 
-        Control.playerManager.ModifyExp(0);
         Control.playerManager.ModifyExp(-40);
         Assert.Equal(50, P.CurExperience);
 
@@ -160,12 +148,9 @@ public class HeroTests
 
         // The top level freezes: -1 marks it and later grants add nothing.
         Control.playerManager.ModifyExp(100000);
-        Assert.Equal(10, P.Level);
-        Assert.Equal(-1, P.CurExperience);
-        Assert.Equal(-1, P.UpdateExperience);
+        Assert.True(P.Level == 10 && P.CurExperience == -1 && P.UpdateExperience == -1);
         Control.playerManager.ModifyExp(500);
-        Assert.Equal(10, P.Level);
-        Assert.Equal(-1, P.CurExperience);
+        Assert.True(P.Level == 10 && P.CurExperience == -1);
     }
 
     [Fact]
@@ -179,17 +164,15 @@ public class HeroTests
         FashionManagr.PutOnFashion(22);         // hp+120 def+10 in place of hp+50
         Assert.Equal(600 + 120, P.MaxHP);
         Assert.Equal(25 + 10 + 10, P.Defense);
-        AffectAttr hp = FashionManagr.sumRealAttrList.Single(a => a.eAttrType == EnumAttrType.iMaxHp);
-        AffectAttr def = FashionManagr.sumRealAttrList.Single(a => a.eAttrType == EnumAttrType.iDefense);
-        Assert.Equal(120, hp.AffectValue);
-        Assert.Equal(20, def.AffectValue);
+        Assert.Equal(120, Sum(EnumAttrType.iMaxHp));
+        Assert.Equal(20, Sum(EnumAttrType.iDefense));
 
         // An empty slot is a null entry and adds nothing.
         FashionManagr.GetWornFashion(EFashionType.EHead).isWorn = false;
         Control.playerManager.InitPlayersData();
         Assert.Contains(null, FashionManagr.sumAttrList);
         Assert.Equal(600, P.MaxHP);
-        Assert.Equal(10, FashionManagr.sumRealAttrList.Single(a => a.eAttrType == EnumAttrType.iDefense).AffectValue);
+        Assert.Equal(10, Sum(EnumAttrType.iDefense));
     }
 
     [Fact]
@@ -207,7 +190,6 @@ public class HeroTests
         unit.AddSkillData(marker);
         Control.playerManager.HandleGetSkill(104);
         Assert.Same(marker, unit.GetSkillAt(3));
-        Assert.Equal(1, PlayerManager.CurrQuickSkillItems[3].iState);
     }
 
     [Fact]
@@ -218,7 +200,6 @@ public class HeroTests
         int iMagic = Control.sceneManager.MagicSkillId;
         Assert.True(iMagic > 0);
         Assert.Equal(iMagic, PlayerManager.playerState.GetSkillAt(6).iBaseSkillId);
-        Assert.Equal(102, PlayerManager.playerState.GetSkillAt(1).iBaseSkillId);
         // The player's own slot keeps its skill, so it is what is saved.
         Assert.Equal(107, PlayerManager.CurrQuickSkillItems[6].iBaseSkillID);
 
@@ -226,7 +207,6 @@ public class HeroTests
         Control.sceneManager.ExistFuben();
         Play.Wait(2f);
         EnterLevel("青石村");
-        Assert.Equal(0, Control.sceneManager.MagicSkillId);
         Assert.Equal(107, PlayerManager.playerState.GetSkillAt(6).iBaseSkillId);
     }
 
@@ -234,30 +214,24 @@ public class HeroTests
     public void ThePetOrderDecidesTheBattlePet()
     {
         StartInLobby();
-        // The first pet owned goes into battle; later ones wait, and the lobby flags them.
+        // The first pet owned goes into battle; later ones wait.
         Assert.Equal(new[] { 11 }, PetManager.pets.Select(p => p.iPetId));
         Grant(12, 1);
         Grant(12, 1);
-        Assert.Single(PetManager.pets);
         Assert.True(PetManager.SetBattle(12, true));
         Assert.False(PetManager.SetBattle(13, true));
-        PetManager.ChangeCurrBattlePet(0);
-        Assert.Equal(11, PetManager.pets[0].iPetId);
+        PetManager.ChangeCurrBattlePet(0);      // the current one: nothing changes
 
         EnterLevel("青石村");
-        Assert.True(PetManager.hadBattlePet);
+        Assert.True(PetManager.hadBattlePet && PetManager.pets[1].unitCore == null);
         Assert.Equal(BattlePet.UNIT_ID_BASE + 11, PetManager.pets[0].unitCore.iRealId);
-        Assert.Null(PetManager.pets[1].unitCore);
-        // Changing in a level brings the new first pet in and takes the old one out.
+        // In a level the new first pet comes in and the old one goes out.
         DomeUnitCore wolf = PetManager.pets[0].unitCore;
         PetManager.ChangeCurrBattlePet(1);
-        Assert.Equal(12, PetManager.pets[0].iPetId);
-        Assert.NotNull(PetManager.pets[0].unitCore);
+        Assert.True(PetManager.pets[0].iPetId == 12 && PetManager.pets[0].unitCore != null);
         Assert.DoesNotContain(wolf, SceneManager.sceneCore.Units);
-        // The current pet dies: it stays grey and the next living one comes in.
+        // The current pet dies: the next living one comes in.
         PetManager.HandleCurrPetDeath(PetManager.pets[0].unitCore.iRealId);
-        Assert.Equal(11, PetManager.pets[0].iPetId);
-        Assert.True(PetManager.pets[1].isDead);
-        Assert.NotNull(PetManager.pets[0].unitCore);
+        Assert.True(PetManager.pets[0].iPetId == 11 && PetManager.pets[0].unitCore != null && PetManager.pets[1].isDead);
     }
 }

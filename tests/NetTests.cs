@@ -14,7 +14,6 @@ using Xunit;
 public class NetTests
 {
     private const string OK = "确  定";
-    private const string WAITING = "正在连接服务器，请稍候...";
 
     private static readonly string[] CODES = { "GIFT888 A 2099-12-31 1001:2,1:500", "GIFT999 A 2099-12-31 2:50",
                                                "OLD2013 B 2013-12-31 1:100" };
@@ -34,14 +33,14 @@ public class NetTests
     }
 
     // Waits (in real time, as the request runs on a worker thread) for the wait window the
-    // request opens, checks it shows, then runs frames until its answer closed it.
+    // request opens, checks it opened, then runs frames until its answer closed it.
     private static void Request(System.Action call)
     {
         call();
         for (int i = 0; i < 500 && Control.guiManager.FindGUI(6) == null; i++)
             Thread.Sleep(10);
-        Play.Frames(1);
-        Assert.True(Play.Has(WAITING), EngineLoop.ScreenText());
+        // A quick answer may close it within the next frame, so it is checked before any frame.
+        Assert.NotNull(Control.guiManager.FindGUI(6));
         for (int i = 0; i < 200 && Control.guiManager.FindGUI(6) != null; i++)
         {
             Thread.Sleep(10);

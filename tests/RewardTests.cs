@@ -82,7 +82,6 @@ public class RewardTests
         Assert.True(Play.Has("已领取"));
     }
 
-    // The saved login day as RewardManager reads it at start.
     private static void LoadLogin(string saved, bool sameDay)
     {
         Control.isHadRecord = true;
@@ -144,11 +143,11 @@ public class RewardTests
         RewardManager.CheckAchieveMiisionCondition(AchievementType.EDig, 9);
         Assert.Equal(0, dig.State);
 
-        // An auto-claimed one grants at once and waits on its next step.
+        // Auto-claimed: granted at once.
         AchievementMission buy = RewardManager.allAchieveMission.First(m => m.Type == AchievementType.EBuyGoods);
-        int iIngot = PlayerManager.currRecord.Ingot;
+        int iHad = PropsManager.GetPropsCount(1002);
         RewardManager.CheckAchieveMiisionCondition(AchievementType.EBuyGoods);
-        Assert.Equal(iIngot + 10, PlayerManager.currRecord.Ingot);
+        Assert.Equal(iHad + 1, PropsManager.GetPropsCount(1002));
         Assert.Equal(1, buy.iCurrNeedIndex);
 
         RewardManager.SaveAchieveMissionData();
@@ -160,7 +159,7 @@ public class RewardTests
         Assert.Equal(0, dig.State);
         Assert.Equal(-1, RewardManager.allAchieveMission.First(m => m.Type == AchievementType.ECompleteFuben).State);
 
-        // Past the last step nothing more is claimable, after a restore too.
+        // Past the last step nothing is claimable.
         PlayerPrefs.SetString(RecordId.ACHIEVEMENT_STATE, "2,3,60");
         RewardManager.LoadMissionInfo(true);
         Assert.Equal(1, RewardManager.allAchieveMission.First(m => m.Type == AchievementType.EDig).State);
