@@ -137,6 +137,8 @@ public static class PropsManager
         }
         hadProps[propId] = had - count;
         Control.guiManager.PropModify();
+        // The fight HUD shows how many of a skill's prop are left.
+        Control.fightGUI.ResetSkillUseNeed();
     }
 
     /// <summary>

@@ -24,7 +24,6 @@ public class HeroTests
         PropsManager.HandleGetProps(ref props, id, count, false, string.Empty, 1);
     }
 
-    // FashionGUI's line of level, score and stats.
     private static string Header()
     {
         return string.Format("Lv.{0} 战斗力:{1} 生命:{2} 攻击:{3} 防御:{4}", P.Level, PlayerManager.TotalScore, P.MaxHP, P.Attack, P.Defense);
@@ -200,8 +199,10 @@ public class HeroTests
         int iMagic = Control.sceneManager.MagicSkillId;
         Assert.True(iMagic > 0);
         Assert.Equal(iMagic, PlayerManager.playerState.GetSkillAt(6).iBaseSkillId);
-        // The player's own slot keeps its skill, so it is what is saved.
-        Assert.Equal(107, PlayerManager.CurrQuickSkillItems[6].iBaseSkillID);
+        Assert.Equal(107, PlayerManager.CurrQuickSkillItems[6].iBaseSkillID);   // saved as it was
+        // A skill with a use cost takes its prop on each use.
+        SceneManager.sceneCore.ReceiveAttackInput(106, 0);
+        Assert.Equal(4, PropsManager.GetPropsCount(1002));
 
         // A level without one keeps the slot's own skill.
         Control.sceneManager.ExistFuben();

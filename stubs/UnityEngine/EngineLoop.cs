@@ -392,13 +392,15 @@ namespace UnityEngine
         /// True when the button at this rect was the topmost button under the mouse in the last
         /// repaint, or when no button was drawn there.
         /// </summary>
-        internal static bool IsTopButton(Rect abs)
+        // The same button by name and place: an animated matrix may have moved its rect a little
+        // since the last repaint.
+        internal static bool IsTopButton(Rect abs, string name)
         {
             DrawItem top = Drawn.LastOrDefault(d => d.kind == "button" && d.rect.Contains(mousePos));
             if (top == null)
                 return true;
-            return Math.Abs(top.rect.x - abs.x) < 0.5f && Math.Abs(top.rect.y - abs.y) < 0.5f
-                && Math.Abs(top.rect.width - abs.width) < 0.5f && Math.Abs(top.rect.height - abs.height) < 0.5f;
+            return top.text == name && top.rect.x < abs.x + abs.width && abs.x < top.rect.x + top.rect.width
+                && top.rect.y < abs.y + abs.height && abs.y < top.rect.y + top.rect.height;
         }
     }
 }

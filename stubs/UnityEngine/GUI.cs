@@ -84,7 +84,7 @@ namespace UnityEngine
             {
                 Rect? abs = Absolute(position);
                 if (abs.HasValue && abs.Value.Contains(EngineLoop.mousePos) && abs.Value.Contains(EngineLoop.pressPos)
-                    && EngineLoop.IsTopButton(abs.Value))
+                    && EngineLoop.IsTopButton(abs.Value, ButtonName(text, style)))
                 {
                     e.type = EventType.Used;
                     return true;
