@@ -209,6 +209,7 @@ public class GuiTests
             ("ui_main_dig", EGUIWindow.DigGUI),
             ("ui_main_vipgift", EGUIWindow.StoreGUI),
             ("ui_main_timegift", EGUIWindow.StoreGUI),
+            ("ui_main_limitbuy", EGUIWindow.LGiftGUI),
         };
         foreach (var (tex, id) in buttons)
         {
