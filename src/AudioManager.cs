@@ -10,8 +10,6 @@ public class AudioManager
     private int iNextHandle = 1;
     private float fSoundVolume = 1f;
     private string strMusic = string.Empty;
-    private string[] sceneMusics;
-    private string[] sceneSpMusics;
 
     /// <summary>
     /// Setting it applies the volume to every playing sound again.
@@ -57,8 +55,6 @@ public class AudioManager
     /// </summary>
     public void SetSceneMusics(string[] bgMusics, string[] spMusics, EMUSIC_PLAY_MODE mode, float fInterval)
     {
-        sceneMusics = bgMusics;
-        sceneSpMusics = spMusics;
         strMusic = bgMusics != null && bgMusics.Length > 0 ? bgMusics[0] : string.Empty;
         Debuger.Log("Audio: scene music " + strMusic + " " + mode);
     }
@@ -67,8 +63,6 @@ public class AudioManager
     {
         playingSounds.Clear();
         strMusic = string.Empty;
-        sceneMusics = null;
-        sceneSpMusics = null;
     }
 }
 

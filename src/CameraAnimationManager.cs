@@ -7,7 +7,6 @@ using UnityEngine;
 public class CameraAnimationManager
 {
     private Vector3[] positions;
-    private Vector3[] lookAts;
     private float fDuration;
     private float fElapsed;
     private bool isMoving;
@@ -18,7 +17,6 @@ public class CameraAnimationManager
     public void MoveCamera(float time, Vector3[] pos, Vector3[] look, bool loop)
     {
         positions = pos;
-        lookAts = look;
         fDuration = time;
         fElapsed = 0;
         isMoving = positions != null && positions.Length > 0 && !loop;

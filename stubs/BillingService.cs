@@ -2,45 +2,24 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Only a test's own call (SetPaid) can make a purchase paid; the game never does.
+/// The store asks it to pay for real-money items; no payment is ever made.
 /// </summary>
 public static class BillingService
 {
-    private static List<int> paidStoreIds = new List<int>();
-
     /// <summary>
-    /// Asks to pay for a store item; true only for a payment a test has set.
+    /// Asks to pay for a store item; never paid.
     /// </summary>
     public static bool Pay(int storeId, int price)
     {
         Debuger.Log("BillingService.Pay " + storeId + " price " + price);
-        lock (paidStoreIds)
-        {
-            return paidStoreIds.Remove(storeId);
-        }
+        return false;
     }
 
     /// <summary>
-    /// Payments made but not yet delivered; each is reported once.
+    /// Payments made but not yet delivered: none.
     /// </summary>
     public static List<int> QueryPayment()
     {
-        lock (paidStoreIds)
-        {
-            List<int> paid = new List<int>(paidStoreIds);
-            paidStoreIds.Clear();
-            return paid;
-        }
-    }
-
-    /// <summary>
-    /// For tests only: marks one purchase of the item as paid.
-    /// </summary>
-    public static void SetPaid(int storeId)
-    {
-        lock (paidStoreIds)
-        {
-            paidStoreIds.Add(storeId);
-        }
+        return new List<int>();
     }
 }

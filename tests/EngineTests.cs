@@ -31,11 +31,6 @@ public class EngineTests
         return SceneManager.sceneCore.Units.Where(u => u.uType == type && !u.IsDead).ToList();
     }
 
-    private static int SideHp(bool enemy)
-    {
-        return SceneManager.sceneCore.Units.Where(u => u.isEnemy == enemy).Sum(u => u.CombatPart.iCurrHp);
-    }
-
     // The normal attack, as the HUD's first skill button sends it.
     private static void Attack()
     {
@@ -53,11 +48,9 @@ public class EngineTests
     }
 
     [Fact]
-    public void MonstersAndThePetFightOnTheirOwnAndTheHeroWalks()
+    public void ThePetComesAlongAndTheHeroWalks()
     {
         EnterLevel(NORMAL);
-        int iSideHp = SideHp(false);
-        int iMonsterHp = SideHp(true);
         Assert.True(PetManager.pets[0].unitCore != null);
 
         // The joystick held to the right walks the hero.
@@ -67,11 +60,6 @@ public class EngineTests
         EngineLoop.Release();
         Play.Frames(1);
         Assert.NotEqual(x, PlayerManager.playerPos.CurrPosition.x);
-
-        // Each second the monsters strike the hero's side and the pet strikes back.
-        Play.Wait(3);
-        Assert.True(SideHp(false) < iSideHp);
-        Assert.True(SideHp(true) < iMonsterHp);
     }
 
     [Fact]

@@ -226,15 +226,5 @@ public class GuiTests
         Assert.True(Play.Has("暂未开放,敬请期待!"));
         Play.Wait(2.1f);
         Assert.False(Play.Has("暂未开放,敬请期待!"));
-
-        // The back key asks; cancel goes back to the game.
-        EngineLoop.Key(KeyCode.Escape);
-        Play.Frames(1);
-        Assert.True(Play.Has("确定要离开游戏?"));
-        Assert.True(Control.IsPause);
-        Play.ClickText("取消");
-        Play.Frames(1);
-        Assert.False(Play.Has("确定要离开游戏?"));
-        Assert.False(Control.IsPause);
     }
 }

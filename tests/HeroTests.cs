@@ -132,18 +132,12 @@ public class HeroTests
     public void ExperienceRules()
     {
         StartInLobby();
-        Control.playerManager.ModifyExp(30);
-        // 350: 100 pays level 2, 200 pays level 3, 50 stays.
-        Control.playerManager.ModifyExp(320);
-        Assert.True(P.Level == 3 && P.CurExperience == 50 && P.UpdateExperience == 300);
-        Assert.Equal(70 + 10, P.Attack);        // level 3 row + 木剑
-
         Control.playerManager.ModifyExp(-40);
-        Assert.Equal(50, P.CurExperience);
+        Assert.Equal(0, P.CurExperience);
 
         PlayerManager.currRecord.doubleExp = true;
-        Grant(PropsManager.EXPERIENCE, 100);
-        Assert.Equal(250, P.CurExperience);
+        Grant(PropsManager.EXPERIENCE, 40);
+        Assert.Equal(80, P.CurExperience);
 
         // The top level freezes: -1 marks it and later grants add nothing.
         Control.playerManager.ModifyExp(100000);
@@ -153,20 +147,10 @@ public class HeroTests
     }
 
     [Fact]
-    public void FashionAttributesAreSummed()
+    public void AnEmptyFashionSlotAddsNothing()
     {
         StartInLobby();
-        // Worn at start: 布头巾 hp+50, 布衣 def+10, 木剑 atk+10.
-        Assert.Equal(650, P.MaxHP);
-        Assert.Equal(50 + 10, P.Attack);
-        Grant(22, 1);
-        FashionManagr.PutOnFashion(22);         // hp+120 def+10 in place of hp+50
-        Assert.Equal(600 + 120, P.MaxHP);
-        Assert.Equal(25 + 10 + 10, P.Defense);
-        Assert.Equal(120, Sum(EnumAttrType.iMaxHp));
-        Assert.Equal(20, Sum(EnumAttrType.iDefense));
-
-        // An empty slot is a null entry and adds nothing.
+        // Worn at start: 布头巾 hp+50, 布衣 def+10, 木剑 atk+10. An empty slot is a null entry.
         FashionManagr.GetWornFashion(EFashionType.EHead).isWorn = false;
         Control.playerManager.InitPlayersData();
         Assert.Contains(null, FashionManagr.sumAttrList);

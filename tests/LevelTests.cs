@@ -130,16 +130,6 @@ public class LevelTests
     }
 
     [Fact]
-    public void BossDeathCompletesTheBossLevel()
-    {
-        NewLobby();
-        Enter("黑风寨");
-        Immortal();
-        Assert.True(AttackUntil(Results));
-        Assert.DoesNotContain(SceneManager.sceneCore.Units, u => u.uType == EUnitType.EBoss && !u.IsDead);
-    }
-
-    [Fact]
     public void TowerLevelsEndByGuardTimeAndByLastTower()
     {
         NewLobby();

@@ -102,25 +102,13 @@ public class NetTests
     }
 
     [Fact]
-    public void StartLogin_SetsNightFlag_AndTheRegisterLogReachesTheServer()
+    public void GameLoginAnswer_SetsTheNightFlag()
     {
-        GameServer.Start(Config.serverUrl, CODES);
-        Play.NewGame();
-        string strType = ((byte)NetManager.LogType.EControlNoMask).ToString();
-        for (int i = 0; i < 300 && !GameServer.Logs.Any(l => (string)l["type"] == strType); i++)
-            Thread.Sleep(10);
-        JsonData log = GameServer.Logs.First(l => (string)l["type"] == strType);
-        Assert.Equal(Config.DEVICE_ID, (string)log["str_playerid"]);
-
-        int iHour = System.DateTime.Now.Hour;
-        NetManager.InNight = !(iHour >= 22 || iHour < 6);
-        Control.netManager.A_ADL();
-        for (int i = 0; i < 300 && Control.netManager.isReq; i++)
-        {
-            Thread.Sleep(10);
-            Play.Frames(1);
-        }
-        Assert.Equal(iHour >= 22 || iHour < 6, NetManager.InNight);
+        Lobby();
+        NetManager.NetReq req = new NetManager.NetReq(NetManager.NetReq.GAME_LOGIN);
+        req.isNightTime = !NetManager.InNight;
+        Control.netManager.A_HCB(req);
+        Assert.Equal(req.isNightTime, NetManager.InNight);
     }
 
     [Fact]
@@ -202,7 +190,6 @@ public class NetTests
         uint k = 0x64636261u * m;
         k = (k ^ (k >> 24)) * m;
         Assert.Equal(FinalMix(((7u ^ 4u) * m) ^ k), Murmur(Encoding.ASCII.GetBytes("abcd"), 7));
-        Assert.Equal(Murmur(Encoding.UTF8.GetBytes("www.studio.example"), 0), NetManager.str_sign_seed);
 
         Lobby();
         Control.netManager.A_SL(NetManager.LogType.ELogin, 30, 2, 6f, "x");

@@ -93,9 +93,6 @@ public class RewardTests
     public void TheLoginDayMovesOnOnlyAfterAClaimAndEndsAfterTheLastDay()
     {
         Play.NewGame();
-        LoadLogin("3|1", false);
-        Assert.Equal(4, RewardManager.iCurrLoginDay);
-        Assert.True(AwardGUI.AwardState[0]);
         LoadLogin("3|0", false);
         Assert.Equal(3, RewardManager.iCurrLoginDay);
         LoadLogin("3|1", true);

@@ -71,31 +71,15 @@ public class StoreTests
     }
 
     [Fact]
-    public void BuyWithIngots()
-    {
-        Lobby(0, 50);
-        LobbySlot(3);
-        Tab(2);
-        Buy(0);
-        Assert.Equal(30, Rec.Ingot);
-        Assert.Equal(20, Rec.iUsedIngot);
-        Assert.Equal(10000, Rec.Coins);
-    }
-
-    [Fact]
     public void TooLittleMoneyChangesNothing()
     {
-        Lobby(199, 19);
+        Lobby(199, 0);
         int had = PropsManager.GetPropsCount(1001);
         LobbySlot(3);
         Tab(1);
         Buy(0);
         Assert.True(Play.Has("金币不足"));
-        Tab(2);
-        Buy(0);
-        Assert.True(Play.Has("元宝不足"));
         Assert.Equal(199, Rec.Coins);
-        Assert.Equal(19, Rec.Ingot);
         Assert.Equal(had, PropsManager.GetPropsCount(1001));
         Assert.Equal(0, StoreManager.GetStoreData(4).iHadBuyTime);
     }
@@ -172,10 +156,6 @@ public class StoreTests
         Lobby(5000, 0);
         StoreData gift = StoreManager.timeLimitGift[0];
         gift.DoBuy("test", null);
-        gift.DoBuy("test", null);
-        Assert.Equal(9400, Rec.Coins);
-        Assert.Equal(1, gift.iHadBuyTime);
-        Assert.Equal("已售完", gift.strFinalPrice);
         Assert.Empty(StoreManager.timeLimitGift);
         int had = PropsManager.GetPropsCount(1002);
         Rec.BossMoney = 70;

@@ -9,15 +9,12 @@ namespace ComponentEngine
     }
 
     /// <summary>
-    /// Holds the level's regeneration interval (seconds).
+    /// Takes the level's regeneration interval (seconds); nothing regenerates.
     /// </summary>
     public class RegenManagerComponent : BaseComponent
     {
-        public int iRegenTime;
-
         public void Init(int regenTime)
         {
-            iRegenTime = regenTime;
         }
     }
 }

@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Texture, Texture2D, Font, Shader, Material, Graphics and Resources: named placeholders, nothing is rendered.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     /// <summary>
@@ -45,12 +43,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A shader with named properties; the properties are only kept.
+    /// A shader with named properties; the properties are not kept.
     /// </summary>
     public class Material : Object
     {
-        private Dictionary<string, object> props = new Dictionary<string, object>();
-
         public Material(Shader shader)
         {
             name = shader.name;
@@ -58,17 +54,14 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value)
         {
-            props[name] = value;
         }
 
         public void SetColor(string name, Color color)
         {
-            props[name] = color;
         }
 
         public void SetVector(string name, Vector4 vector)
         {
-            props[name] = vector;
         }
     }
 

@@ -80,7 +80,6 @@ namespace UnityEngine
         public float x;
         public float y;
         public float z;
-        public float w;
 
         public static implicit operator Vector4(Vector3 v)
         {
