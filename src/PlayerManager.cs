@@ -455,12 +455,14 @@ public class PlayerManager
             try
             {
                 int skillid = int.Parse(strSkill[0]);
+                int iState = int.Parse(strSkill[1]);
+                int iLevel = int.Parse(strSkill[2]);
                 for (int i = 0; i < currQuickSkillItems.Length; i++)
                 {
                     if (currQuickSkillItems[i].iBaseSkillID == skillid)
                     {
-                        currQuickSkillItems[i].iCurrLevel = int.Parse(strSkill[2]);
-                        currQuickSkillItems[i].iState = int.Parse(strSkill[1]);
+                        currQuickSkillItems[i].iCurrLevel = iLevel;
+                        currQuickSkillItems[i].iState = iState;
                         // The upgrade cost is recomputed after the level is restored, so it
                         // matches the saved level.
                         Control.skillManager.GetStrenNeedAndPro(ref currQuickSkillItems[i], true);

@@ -113,8 +113,8 @@ public class HeroTests
         r.Coins = 1234; r.Ingot = 56; r.doubleDrop = true; r.canAutoFight = true;
         int iHp = P.MaxHP;
         Control.playerManager.SaveAllPlayerData();
-        // A malformed skill entry is skipped; the others still load.
-        PlayerPrefs.SetString(RecordId.SKILL_STATE, "x,1,9|103,1|" + PlayerPrefs.GetString(RecordId.SKILL_STATE));
+        // A malformed skill entry is skipped whole; the others still load.
+        PlayerPrefs.SetString(RecordId.SKILL_STATE, "x,1,9|103,1|" + PlayerPrefs.GetString(RecordId.SKILL_STATE) + "|102,x,5");
         PlayerPrefs.Save();
 
         Play.Restart();
