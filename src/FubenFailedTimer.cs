@@ -1,5 +1,6 @@
 /// <summary>
-/// Started when a level is lost: after its time the failure screen opens.
+/// Started when a level is lost: after its time the failure screen opens in place of the relive
+/// window of a death just before.
 /// </summary>
 public class FubenFailedTimer : EventTimer
 {
@@ -9,6 +10,7 @@ public class FubenFailedTimer : EventTimer
 
     protected override void TimeOut()
     {
+        Control.guiManager.CloseGUI((int)GUIType.PlayerRelieve);
         Control.guiManager.OpenGUI(new CompleteFubenGUI(false));
     }
 }

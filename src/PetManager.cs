@@ -140,11 +140,11 @@ public static class PetManager
 
     /// <summary>
     /// Swaps the current pet with the one at index; in a level the new current pet takes the old
-    /// one's place in the scene unless it died there.
+    /// one's place in the scene. A pet that died there is not called in.
     /// </summary>
     public static void ChangeCurrBattlePet(int index)
     {
-        if (index <= 0 || index >= pets.Count)
+        if (index <= 0 || index >= pets.Count || pets[index].isDead)
             return;
         BattlePet old = pets[0];
         pets[0] = pets[index];

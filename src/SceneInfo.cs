@@ -53,6 +53,11 @@ public class SceneInfo
         }
 
         isDone = true;
+        // A new player's story keeps its own music until the game begins.
+        if (Control.isHadBeginGame)
+        {
+            Control.sceneManager.SetLoadingScene(true);
+        }
         if (OnSceneLoadDone != null)
         {
             OnSceneLoadDone();

@@ -119,5 +119,18 @@ public class EngineTests
         Assert.Equal(2, Living(EUnitType.EMonster).Count);
         // The boss reward (1303) always gives coins.
         Assert.Contains(Control.sceneManager.DropProps, p => p.iTempleteId == 1 && p.iCurrStack > 0);
+
+        // Taps in the slow motion after the win strike nothing.
+        List<DomeUnitCore> minions = Living(EUnitType.EMonster);
+        minions.ForEach(u => u.CombatPart.iCurrHp = 1);
+        PlayerManager.playerPos.CurrPosition = minions[0].Position.CurrPosition;
+        int iDrops = Control.sceneManager.DropProps.Count;
+        for (int i = 0; i < 6; i++)
+        {
+            EngineLoop.Click(890, 570);
+            Play.Wait(0.6f);
+        }
+        Assert.Equal(2, Living(EUnitType.EMonster).Count);
+        Assert.Equal(iDrops, Control.sceneManager.DropProps.Count);
     }
 }

@@ -218,5 +218,10 @@ public class HeroTests
         // The current pet dies: the next living one comes in.
         PetManager.HandleCurrPetDeath(PetManager.pets[0].unitCore.iRealId);
         Assert.True(PetManager.pets[0].iPetId == 11 && PetManager.pets[0].unitCore != null && PetManager.pets[1].isDead);
+        // A tap on the dead pet's icon leaves the living one fighting.
+        DomeUnitCore living = PetManager.pets[0].unitCore;
+        EngineLoop.Click(42, 232);
+        Play.Frames(1);
+        Assert.True(PetManager.pets[0].iPetId == 11 && SceneManager.sceneCore.Units.Contains(living));
     }
 }

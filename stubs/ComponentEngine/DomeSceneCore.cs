@@ -183,6 +183,12 @@ namespace ComponentEngine
                 }
             }
 
+            // The game checks EFinishFuben once it has won the level: the fight ends there too.
+            if (type == EConditionType.EFinishFuben)
+            {
+                isEnded = true;
+            }
+
             // The time limit follows the elapsed seconds the fight screen reports.
             if (type == EConditionType.EInTime && failedCondition is OutTimeCondition)
             {
@@ -245,7 +251,7 @@ namespace ComponentEngine
         public void ReceiveAttackInput(int iBaseSkillId, int iType)
         {
             DomeUnitCore player = LocalPlayer;
-            if (GamePause || player == null || player.IsDead)
+            if (GamePause || isEnded || player == null || player.IsDead)
             {
                 return;
             }
