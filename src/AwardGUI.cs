@@ -30,7 +30,7 @@ public class AwardGUI : IGUI
     {
         gdata = new GuiData();
         gdata.isShow = false;
-        gdata.id = (int)EGUIWindow.EWdt_AwardGUI;
+        gdata.id = (int)EGUIWindow.AwardGUI;
         guiRes = new GUIResource("AwardGUI");
         gdata.width = guiRes.width;
         gdata.height = guiRes.height;

@@ -30,16 +30,16 @@ public enum EGUIWindow
     DigGUI = 59,
     DigPresentGUI = 78,
 
-    // Marker keys (MainGUI.ModifySystemState): award, pet, skill, weapon, cloth, head, then the
-    // four that nothing flags.
-    EWdt_AwardGUI = AwardGUI,
+    // Marker keys (MainGUI.ModifySystemState): pet, skill, weapon, cloth, head and the award
+    // button (the award screen's id); the other four nothing flags.
+    EWdt_AwardGUI = 60,
     EWdt_StoreGUI_Renewal = 61,
     EWdt_SkillGUI = 62,
     Open_HorseGui = 63,
     EWdt_TaskGUI_Renewal = 64,
     EWdt_RoleGUI_Renewal = 65,
     Open_LevelGifGui = 66,
-    EWdt_ActivityGUI = 67,
+    EWdt_ActivityGUI = AwardGUI,
     EWdt_BackpackGUI_Renewal = 68,
     EWdt_FriendGUI_Renewal = 69,
 }

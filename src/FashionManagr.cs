@@ -159,23 +159,36 @@ public static class FashionManagr
 
     /// <summary>
     /// Rule: a kind's lobby button is flagged while the player owns a fashion of that kind that
-    /// is not worn (there is something to change into).
+    /// is not worn and would raise the power score over the one worn.
     /// </summary>
     public static void CheckAllFashionNeed()
     {
-        MainGUI.ModifySystemState((int)EGUIWindow.EWdt_RoleGUI_Renewal, HasUnworn(EFashionType.EHead));
-        MainGUI.ModifySystemState((int)EGUIWindow.EWdt_TaskGUI_Renewal, HasUnworn(EFashionType.ECloth));
-        MainGUI.ModifySystemState((int)EGUIWindow.Open_HorseGui, HasUnworn(EFashionType.EWeapon));
+        MainGUI.ModifySystemState((int)EGUIWindow.EWdt_RoleGUI_Renewal, HasStronger(EFashionType.EHead));
+        MainGUI.ModifySystemState((int)EGUIWindow.EWdt_TaskGUI_Renewal, HasStronger(EFashionType.ECloth));
+        MainGUI.ModifySystemState((int)EGUIWindow.Open_HorseGui, HasStronger(EFashionType.EWeapon));
     }
 
-    private static bool HasUnworn(EFashionType type)
+    private static bool HasStronger(EFashionType type)
     {
+        Fashion worn = GetWornFashion(type);
+        float fWorn = worn == null ? 0 : GetScore(worn);
         foreach (Fashion f in GetFashions(type))
         {
-            if (f.isOwned && !f.isWorn)
+            if (f.isOwned && !f.isWorn && GetScore(f) > fWorn)
                 return true;
         }
         return false;
+    }
+
+    // A fashion's share of the power score: each attribute times its factor.
+    private static float GetScore(Fashion f)
+    {
+        float fScore = 0;
+        foreach (AffectAttr attr in f.attrs)
+        {
+            fScore += attr.AffectValue * Control.playerManager.GetAttrFactor(attr.eAttrType);
+        }
+        return fScore;
     }
 
     //保存时装状态: "id,worn|id,worn" of the owned fashions

@@ -14,6 +14,8 @@ public class GUIManager
     /// </summary>
     public static Matrix4x4 gui_matrix = Matrix4x4.identity;
 
+    private static Texture2D blackBG = Resource.LoadUI("ui_black_bg", typeof(Texture2D)) as Texture2D;
+
     public List<GUIResource> guiResources = new List<GUIResource>();
 
     /// <summary>
@@ -151,11 +153,13 @@ public class GUIManager
 
     /// <summary>
     /// Per GUI pass, from Control.OnGUI: draws bottom up. Outside Repaint only the focused window
-    /// draws, so a covered window's button cannot take the click meant for the top one.
+    /// draws, so a covered window's button cannot take the click meant for the top one. A shown
+    /// window may ask for a black backdrop beneath it and for the economic bar above all.
     /// </summary>
     public void Draw()
     {
         bool isRepaint = Event.current.type == EventType.Repaint;
+        bool isEconomic = false;
         iPassDepth++;
         foreach (IGUI gui in guiList.ToArray())
         {
@@ -163,16 +167,37 @@ public class GUIManager
             {
                 continue;
             }
-            if (isRepaint || gui.GetGUIData().isFocus)
+            GuiData data = gui.GetGUIData();
+            if (isRepaint || data.isFocus)
             {
+                if (data.isShow && data.isShowBlack)
+                {
+                    GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackBG);
+                }
                 gui.Draw();
             }
+            isEconomic |= data.isShow && data.isDrawEconomic;
+        }
+        if (isEconomic)
+        {
+            DrawEconomic();
         }
         iPassDepth--;
         if (iPassDepth == 0)
         {
             RunClose();
         }
+    }
+
+    /// <summary>
+    /// The record's coins and ingots, each beside its icon, at the top of the screen.
+    /// </summary>
+    private void DrawEconomic()
+    {
+        GUI.DrawTexture(new Rect(600, 4, 32, 32), CommonTexture2.EconomicIcon[(byte)StoreData.EConsumeType.ECoins]);
+        GUI.Label(new Rect(636, 4, 120, 32), PlayerManager.currRecord.Coins.ToString(), CommonText.str20leftStyles[0]);
+        GUI.DrawTexture(new Rect(760, 4, 32, 32), CommonTexture2.EconomicIcon[(byte)StoreData.EConsumeType.EIngot]);
+        GUI.Label(new Rect(796, 4, 120, 32), PlayerManager.currRecord.Ingot.ToString(), CommonText.str20leftStyles[0]);
     }
 
     private IGUI Find(int id)

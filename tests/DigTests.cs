@@ -59,6 +59,7 @@ public class DigTests
         Play.Wait(1.2f);
         Assert.Equal(30 - DigManager.iOneDigPrice, PlayerManager.currRecord.Ingot);
         Assert.Equal(iPotion + 4, PropsManager.GetPropsCount(1001));
+        Assert.True(Play.ShowsMoney());
     }
 
     [Fact]

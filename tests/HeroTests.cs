@@ -66,12 +66,14 @@ public class HeroTests
         Grant(22, 1);
         int iHp = P.MaxHP, iDef = P.Defense;
         ClickDrawn("ui_main_head");
+        Assert.True(Play.Marked("ui_main_head"));
         Play.ClickText("穿上");
         Assert.Equal(22, FashionManagr.GetWornFashion(EFashionType.EHead).iId);
         Assert.Equal(iHp - 50 + 120, P.MaxHP);
         Assert.Equal(iDef + 10, P.Defense);
         Play.Frames(1);
         Assert.True(Play.Has(Header()));
+        Assert.False(Play.Marked("ui_main_head"));
     }
 
     [Fact]

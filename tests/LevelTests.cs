@@ -117,6 +117,8 @@ public class LevelTests
         Assert.True(bSecondPartition);
         Play.Frames(2);
         Assert.True(Play.Has("通关关卡") && Play.Has("确  定") && Play.Has("双倍\n奖励"));
+        // The results lie on a black backdrop.
+        Assert.Equal("ui_black_bg", EngineLoop.Drawn[EngineLoop.Drawn.FindIndex(d => d.text == "ui_complete_bg") - 1].text);
         Assert.Equal(3, ChooseFubenGUI.GetSceneApp(101));
 
         Play.ClickText("确  定");

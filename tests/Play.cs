@@ -70,6 +70,20 @@ public static class Play
         return Find(text) != null;
     }
 
+    // The economic bar shows the record's coins and ingots.
+    public static bool ShowsMoney()
+    {
+        Record r = PlayerManager.currRecord;
+        return string.Join(" ", EngineLoop.Drawn.Where(d => d.kind == "label" && d.rect.y == 4).Select(d => d.text)) == r.Coins + " " + r.Ingot;
+    }
+
+    // Whether MainGUI's marker is drawn on the corner of the lobby button with this texture.
+    public static bool Marked(string button)
+    {
+        Rect b = Find(button).rect;
+        return EngineLoop.Drawn.Any(d => d.text == "ui_main_marker" && b.Contains(new Vector2(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2)));
+    }
+
     public static void Frames(int n)
     {
         EngineLoop.Frames(n);

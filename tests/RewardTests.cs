@@ -36,6 +36,7 @@ public class RewardTests
     {
         Play.NewGame();
         Play.SkipStory();
+        Assert.True(Play.Marked("ui_main_award"));
         OpenAward();
         Assert.True(Play.Has("第1天") && Play.Has("第7天"));
         Assert.True(AwardGUI.AwardState[0]);
@@ -45,6 +46,7 @@ public class RewardTests
         Assert.Equal(iCoins + 500, PlayerManager.currRecord.Coins);
         Assert.False(Play.Has("领取"));
         Assert.False(AwardGUI.AwardState[0]);
+        Assert.False(Play.Marked("ui_main_award"));
 
         QuitAndRestart(0);
         Assert.Equal(1, RewardManager.iCurrLoginDay);

@@ -18,6 +18,7 @@ public class StartTests
         Play.SkipStory();
         Assert.True(Control.isHadBeginGame);
         Assert.Equal(Control.STATUS_GAMELOOP, Control.gameStatus);
+        Assert.True(Play.ShowsMoney());
     }
 
     [Fact]

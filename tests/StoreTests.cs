@@ -68,6 +68,7 @@ public class StoreTests
         Assert.Equal(200, Rec.iUsedCoins);
         Assert.Equal(had + 5, PropsManager.GetPropsCount(1001));
         Assert.True(Play.Has("购买成功: 生命药水"));
+        Assert.True(Play.ShowsMoney());
     }
 
     [Fact]
