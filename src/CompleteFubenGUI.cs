@@ -195,6 +195,7 @@ public class CompleteFubenGUI : IGUI
         FreeAwardIcon(completeAwards);
         FreeAwardIcon(Control.sceneManager.DropProps);
         FreeAwardIcon(firstAwards);
+        FreeAwardIcon(boxDrop);
     }
 
     public void Action()
@@ -203,21 +204,21 @@ public class CompleteFubenGUI : IGUI
         {
             if (!isFinish)//失败了自动退出
             {
-                // The countdown runs only while positive, so GUIEvent(0) is sent on the one frame
-                // the timer crosses zero.
+                // Once the timer reaches zero GUIEvent(0) is sent every frame until it goes
+                // through: disabled input or a guide may hold it back.
                 if (fExitTime > 0)
                 {
                     fExitTime -= Time.deltaTime;
-                    if (fExitTime <= 0)
-                    {
-                        GUIEvent(0);//退出
-                    }
+                }
+                if (fExitTime <= 0)
+                {
+                    GUIEvent(0);//退出
                 }
             }
             else
             {
                 // Sliding is enabled only when there are more rewards than the visible cells: more
-                // than 2 first-clear or completion rewards, or more than 4 drops.
+                // than 2 first-clear or completion rewards, or more than 4 drops or box rewards.
                 if (firstAwards != null && firstAwards.Count > 2)
                 {
                     firstSlide.Update();
@@ -231,6 +232,11 @@ public class CompleteFubenGUI : IGUI
                 if (completeAwards != null && completeAwards.Count > 2)
                 {
                     completeSlide.Update();
+                }
+
+                if (boxDrop != null && boxDrop.Count > 4)
+                {
+                    boxDropSlide.Update();
                 }
             }
         }
@@ -537,9 +543,9 @@ public class CompleteFubenGUI : IGUI
         if(boxDrop == null)
             return;
         GUI.Label(guiRes.rects[19], S._("点击宝箱奖励："), CommonText.str20leftStyles[0]);
-        // Box rewards scroll with the drop slide's position, and each cell advances by the drop
-        // cell width in rects[85].
-        Vector2 loc = new Vector2(dropSlide.CurrSlidePos - guiRes.rects[65].x, -guiRes.rects[65].y);
+        // Box rewards scroll with their own slide, and each cell advances by the drop cell width
+        // in rects[85].
+        Vector2 loc = new Vector2(boxDropSlide.CurrSlidePos - guiRes.rects[65].x, -guiRes.rects[65].y);
         GUI.BeginGroup(guiRes.rects[64]);
 
         for (int i = 0; i < boxDrop.Count; i++)
@@ -550,7 +556,7 @@ public class CompleteFubenGUI : IGUI
             GUI.DrawTexture(rect, guiRes.images[53]);
             GUI.Label(Slide.OffsetRect(guiRes.rects[46], loc), boxDrop[i].iCurrStack.ToString(), CommonText.str18middleStyles[11]);
 
-            if (GUI.Button(rect, string.Empty, GUIStyle.none) && dropSlide.IsClick)
+            if (GUI.Button(rect, string.Empty, GUIStyle.none) && boxDropSlide.IsClick)
             {
                 clickAward = boxDrop[i];
                 GUIEvent(2);

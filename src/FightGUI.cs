@@ -237,18 +237,21 @@ public class FightGUI : MonoBehaviour
 		//技能按钮
 		if (EnabeAttack) {
 			for (int i=0; i<skill_buttons.Length; i++) {
+				// Slots beyond the quick skill list are not drawn and take no tap.
+				if (i >= CurrQuickSkillItems.Count) {
+					break;
+				}
 				//宠物技能关卡以外隐藏
 				if (i == 6 && SceneManager.sceneCore.eSceneType != ESceneType.ECheckpoint) {
 					continue;
 				}
 				if (skill_buttons [i].Update (skillButtonRects [i])) {
 					SceneManager.isTouchGUIButton = true;
-					// A null mark counts as ready. ResetSkillCold nulls every mark, so after that
-					// each skill can be clicked.
+					// A mark that is not cooling down counts as ready. ResetSkillCold ends every
+					// cooldown, so after that each skill can be clicked.
 					if (skillMarks [i] == null || !skillMarks[i].ColdDown) {
 						// Button index i is used directly as an index into the quick skill list,
-						// so that list must hold at least seven items in the same order as the
-						// buttons.
+						// in the same order as the buttons.
 						clickSkillData = CurrQuickSkillItems[i];
 						strGetSkill = CurrQuickSkillItems[i].strGet;
 						GUIEvent (3);
@@ -758,14 +761,16 @@ public class FightGUI : MonoBehaviour
 	//绘制技能按钮状态条
 	private void DrawSkillAndOperateButton (List<SkillItem> quickSkillItems)
 	{		
-		// With attack off, every slot from 1 to 6 is drawn and is looked up in the quick list
-		// without a count check, so the list must hold seven items.
+		// With attack off, every slot from 1 to 6 that the quick list holds is drawn.
 		if (!EnabeAttack) {
 			skill_buttons [0].Draw (skillButtonRects [0], string.Empty);			
 			if (skillMarks [0].ColdDown) {
 				UnityEngine.Graphics.DrawTexture (skillButtonRects [0], guiRes.images [23], skillMarks[0].MarkMaterial);
 			}
 			for (int i=1; i<skillButtonRects.Length; i++) {
+				if(i>=quickSkillItems.Count){
+					break;
+				}
 				skill_buttons [i].Draw (skillButtonRects [i], string.Empty);
 				if(quickSkillItems[i].texPicture!=null){
 					UnityEngine.Graphics.DrawTexture (skillButtonRects [i], quickSkillItems[i].texPicture, enableAttackMark.MarkMaterial);
@@ -787,7 +792,7 @@ public class FightGUI : MonoBehaviour
 		} 
 			
 		for (int i=1; i<skillButtonRects.Length; i++) {
-			// Slots beyond the list length are skipped here, unlike the attack-off branch above.
+			// Slots beyond the list length are skipped here, as in the attack-off branch above.
 			if(i>=quickSkillItems.Count){
 				break;
 			}
@@ -886,7 +891,7 @@ public class FightGUI : MonoBehaviour
 	public void ResetSkillCold ()
 	{
 		for (int i = 0; i < skillMarks.Length; i++) {
-			skillMarks[i] = null;
+			skillMarks[i].ConsumeCold(true);
 		}
 	}
 

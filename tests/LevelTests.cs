@@ -100,6 +100,18 @@ public class LevelTests
         EngineLoop.Click(890, 570);
         Play.Frames(1);
         Assert.True(SceneManager.sceneCore.Units.Where(u => u.isEnemy).Sum(u => u.CombatPart.iCurrHp) < iHp);
+
+        // Cooldowns reset: the buttons still draw and a skill cools down again.
+        Control.fightGUI.ResetSkillCold();
+        EngineLoop.Click(770, 590);
+        Play.Frames(1);
+        Assert.True(Play.Has("skill_102_gray"));
+        // A quick list shorter than the seven slots: the empty slot takes no tap.
+        Control.fightGUI.ResetCurrSkillItem();
+        for (int i = 0; i < 6; i++)
+            Control.fightGUI.AddCurrSkillItem(PlayerManager.player.skillItems[i]);
+        EngineLoop.Click(910, 360);
+        Play.Frames(1);
     }
 
     [Fact]
@@ -184,6 +196,13 @@ public class LevelTests
         Assert.True(Until(Results, 30 * 6));
         Assert.False(Play.Has("复  活"));
         Assert.False(SceneManager.hadFinishFuben);
+
+        // The exit question, up while the failure screen's time runs out, only holds its leaving back.
+        EngineLoop.Key(KeyCode.Escape);
+        Play.Wait(5);
+        Assert.False(Play.Has("返回城镇"));
+        Play.ClickText("取消");
+        Assert.True(Until(() => Play.Has("返回城镇"), 30));
     }
 
     [Fact]
