@@ -8,6 +8,7 @@ using System.Net;
 using LitJson;
 using System.Security.Cryptography;
 using System.Threading;
+using System.Collections.Concurrent;
 
 public class NetManager
 {
@@ -29,7 +30,8 @@ public class NetManager
 	
 	private int reset_flag;
 	
-	private Queue<NetReq> netReqs;
+	// Filled by the request threads, emptied by Update on the main thread.
+	private ConcurrentQueue<NetReq> netReqs;
 	
 	private string curContent;
 	private int curRank;
@@ -39,7 +41,7 @@ public class NetManager
 
 	public NetManager()
 	{
-		netReqs = new Queue<NetReq>();
+		netReqs = new ConcurrentQueue<NetReq>();
 	}
 
 	public void A_IU(string url)
@@ -62,9 +64,10 @@ public class NetManager
 	{
 		if(isReq && netReqs.Count > 0)
 		{
-			while(netReqs.Count > 0)
+			NetReq req;
+			while(netReqs.TryDequeue(out req))
 			{
-				A_HCB(netReqs.Dequeue());
+				A_HCB(req);
 			}
 			
 			isReq = false;
@@ -258,7 +261,10 @@ public class NetManager
 		}
 		catch(Exception e)
 		{
-			isReq = false;
+			// Handed on as a failure, so that its wait window closes.
+			req.iResult = -2;
+			netReqs.Enqueue(req);
+			isReq = true;
 			Debuger.LogError(e.ToString());
 		}
 	}
@@ -292,7 +298,10 @@ public class NetManager
 		}
 		catch(Exception e)
 		{
-			isReq = false;
+			// Handed on as a failure, so that its wait window closes.
+			req.iResult = -2;
+			netReqs.Enqueue(req);
+			isReq = true;
 			Debuger.LogError(e.ToString());
 		}
 	}
@@ -373,7 +382,10 @@ public class NetManager
 		catch(Exception e)
 		{
 			
-			isReq = false;
+			// Handed on as a failure, so that its wait window closes.
+			req.iResult = -2;
+			netReqs.Enqueue(req);
+			isReq = true;
 			Debuger.LogError(e.ToString());
 		}
 	}
@@ -444,7 +456,10 @@ public class NetManager
 		catch(Exception e)
 		{
 			
-			isReq = false;
+			// Handed on as a failure, so that its wait window closes.
+			req.iResult = -2;
+			netReqs.Enqueue(req);
+			isReq = true;
 			Debuger.LogError(e.ToString());
 		}
 	}
@@ -533,7 +548,10 @@ public class NetManager
 		}
 		catch(Exception e)
 		{
-			isReq = false;
+			// Handed on as a failure, so that its wait window closes.
+			req.iResult = -2;
+			netReqs.Enqueue(req);
+			isReq = true;
 			Debuger.LogError(e.ToString());
 		}
 	}
@@ -586,8 +604,10 @@ public class NetManager
 	public void A_SL(LogType type, int time = 0, byte cost_type = 1, float cost_value = 1, string cost_content = "")
 	{
 		Log(type, time, cost_type, cost_value, cost_content);
+		// The thread takes this log's text, so a next log cannot overwrite it before it is sent.
 		Thread thread = new Thread(SendLogRequest);
-		thread.Start();
+		thread.Start(st);
+		st = string.Empty;
 	}
 	
 	private string aTemp = "p42z4PiNOoELxOrxoDBwzIG8y+HFGGhJKHJaLTqVRJKQQiFSmNgFh60Bax8uogf2";
@@ -618,10 +638,9 @@ public class NetManager
 											+ @""":""" + two + @"""}";
 	}
 	
-	private void SendLogRequest()
+	private void SendLogRequest(object content)
 	{
-		GetResponseData(st, SEND_LOG_URL, 4000);
-		st = string.Empty;
+		GetResponseData((string)content, SEND_LOG_URL, 4000);
 	}
 	
 	public enum LogType : byte

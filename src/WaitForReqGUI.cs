@@ -12,8 +12,8 @@ public class WaitForReqGUI : IGUI
     private int iType;
     private float fStartTime;
 
-    // A request gives up after 9 s (NetManager.GetResponseData); one that ends without an answer
-    // hands nothing on, so the wait ends by itself a little later.
+    // A request gives up after 9 s (NetManager.GetResponseData) and hands on its failure; should
+    // none come, the wait ends by itself a little later.
     private const float MAX_WAIT_TIME = 10f;
 
     public WaitForReqGUI(int type)

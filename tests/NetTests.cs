@@ -123,12 +123,10 @@ public class NetTests
             Request(() => Control.netManager.A_CLD(false));
             Shows("无法连接服务器，请检查网络设置");
 
-            // A failed exchange hands nothing on: its wait window ends by itself.
-            Control.netManager.A_E("GIFT888");
-            for (int i = 0; i < 500 && Control.guiManager.FindGUI(6) == null; i++)
-                Thread.Sleep(10);
-            Play.Wait(11);
-            Assert.Null(Control.guiManager.FindGUI(6));
+            // A failed exchange or arena award is handed on too: the answer closes the wait.
+            Request(() => Control.netManager.A_E("GIFT888"));
+            Shows("服务器错误");
+            Request(() => Control.netManager.A_AAG());
             Assert.False(Play.Has("提示"));
         }
         finally
