@@ -226,8 +226,8 @@ public class DigGUI : IGUI
     }
 	
 	/// <summary>
-	/// Releases the old bonus icon before loading the new one; if no bonus is returned, the old
-	/// text stays.
+	/// Releases the old bonus icon before loading the new one; if no bonus is returned, the text
+	/// is cleared.
 	/// </summary>
 	public void ModifyTenDigPresent()
 	{
@@ -235,6 +235,7 @@ public class DigGUI : IGUI
 			tenDigPresent.LoadIcon(true);
 		}
 		
+		strTenDigPresent = string.Empty;
 		tenDigPresent = DigManager.GetTenDigPresent();
 		if (tenDigPresent != null) {
 			tenDigPresent.LoadIcon(false);

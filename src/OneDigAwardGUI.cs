@@ -178,7 +178,7 @@ public class OneDigAwardGUI : IGUI
             // bQuality is used as an index, so it must stay within the PropsColorBGSquare array.
             GUI.DrawTexture(guiRes.rects[5], CommonTexture2.PropsColorBGSquare[(int)toGetGoods.bQuality]);
 
-            if (digMaterials == null) 
+            if (digMaterials == null || !isHighQualityProp) 
             { 
                 GUI.DrawTexture(guiRes.rects[5], toGetGoods.icon);
             }
@@ -338,7 +338,7 @@ public class OneDigAwardGUI : IGUI
                 Control.audioManager.PlaySound("ui/wabao_huode_gaopin", 0f, 0f);
 
                 // The glow material is only created when missing and is kept for common items too;
-                // the Draw check on it decides whether the glow is drawn.
+                // Draw glows only a rare item.
                 if (digMaterials == null)
                 {
                     digMaterials = new Material(Shader.Find("TalraLia/UI Effect/HighLight"));

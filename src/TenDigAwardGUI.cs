@@ -84,6 +84,10 @@ public class TenDigAwardGUI : IGUI
 			
 			// Stays -1 when props is null, and Action never starts the reveal in that case.
 			iShowDigIndex = 0;
+			// Cell 0 takes its own quality, as Action gives the next cells theirs.
+			isHighQualityProp = digProps.Length > 0 && digProps[0].bQuality >= (int)ePropsColor.ORANGE;
+			if(isHighQualityProp)
+				Control.audioManager.PlaySound("ui/wabao_huode_gaopin",0,0);
 		}
     }
 
@@ -142,7 +146,7 @@ public class TenDigAwardGUI : IGUI
 				// When the counter reaches 5 the cell's animation has finished, so the next cell
 				// starts. isHighQualityProp is updated before that cell's animation runs, so it
 				// sets that cell's speed.
-				if((int)fShowInter==DIG_TEX_COUNT)
+				if((int)fShowInter>=DIG_TEX_COUNT)
 				{
 					++iShowDigIndex;
 					
@@ -341,9 +345,8 @@ public class TenDigAwardGUI : IGUI
             }
         }
 
-		// Rows of MIN_COUNT items are counted here, even though the grid holds COUNT_PET_LINE per
-		// row. For example, 10 items give 1 × row height.
-		slide.MaxLength = (digProps.Length/MIN_COUNT + (digProps.Length%MIN_COUNT>0?1:0))*guiRes.rects[33].height;
+		// Rows of COUNT_PET_LINE items. For example, 10 items give 2 × row height.
+		slide.MaxLength = (digProps.Length/COUNT_PET_LINE + (digProps.Length%COUNT_PET_LINE>0?1:0))*guiRes.rects[33].height;
 		
 		GUI.EndGroup();
 	}
@@ -412,6 +415,9 @@ public class TenDigAwardGUI : IGUI
 				digProps[i].LoadIcon();
 				digProps[i].HandleGetGoods(ref mails, 1, false);
 			}
+			isHighQualityProp = digProps.Length > 0 && digProps[0].bQuality >= (int)ePropsColor.ORANGE;
+			if(isHighQualityProp)
+				Control.audioManager.PlaySound("ui/wabao_huode_gaopin",0,0);
 		}
 		
 		if(tenDigPresent!=null)
