@@ -249,7 +249,7 @@ public class StoryGUI : IGUI
     {
         GUI.DrawTexture(new Rect(0, 0, Screen.width + 10, Screen.height + 10), guiRes.images[2]);
         Graphics.DrawTexture(guiRes.rects[4], guiRes.images[4], smallClundMaterial);
-        Graphics.DrawTexture(guiRes.rects[5], guiRes.images[5], bigClundMaterial);
+        Graphics.DrawTexture(bigCloudRect, guiRes.images[5], bigClundMaterial);
         GUI.DrawTexture(guiRes.rects[6], guiRes.images[6]);
         GUI.DrawTexture(guiRes.rects[7], swordTex[iSwordIndex]);
         GUI.DrawTexture(new Rect(0, 0, Screen.width + 10, Screen.height + 10), guiRes.images[3]);

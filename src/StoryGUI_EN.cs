@@ -208,7 +208,7 @@ public class StoryGUI_EN : IGUI
 		//4
 		UnityEngine.Graphics.DrawTexture(guiRes.rects[4], guiRes.images[4],smallClundMaterial);
 		//5
-		UnityEngine.Graphics.DrawTexture(guiRes.rects[5], guiRes.images[5],bigClundMaterial);
+		UnityEngine.Graphics.DrawTexture(bigCloudRect, guiRes.images[5],bigClundMaterial);
 		//6
 		GUI.DrawTexture(guiRes.rects[6], guiRes.images[6]);
 		//SWORD

@@ -55,6 +55,7 @@ public class TipsInfoGUI :IGUI {
 	{
 		isShowLeftTime = false;
 		this.content = content;
+		descColor = CommonText.textColors[(int)eTextColor.Golden];
 		this.time = -1f;
 	}
 
