@@ -77,11 +77,16 @@ public static class Play
         return string.Join(" ", EngineLoop.Drawn.Where(d => d.kind == "label" && d.rect.y == 4).Select(d => d.text)) == r.Coins + " " + r.Ingot;
     }
 
-    // Whether MainGUI's marker is drawn on the corner of the lobby button with this texture.
+    // Whether MainGUI's marker is drawn on the corner of the lobby button with this texture. It
+    // blinks out (alpha 0) on one frame a second, so a miss is checked again on the next frame.
     public static bool Marked(string button)
     {
         Rect b = Find(button).rect;
-        return EngineLoop.Drawn.Any(d => d.text == "ui_main_marker" && b.Contains(new Vector2(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2)));
+        Func<bool> drawn = () => EngineLoop.Drawn.Any(d => d.text == "ui_main_marker" && b.Contains(new Vector2(d.rect.x + d.rect.width / 2, d.rect.y + d.rect.height / 2)));
+        if (drawn())
+            return true;
+        Frames(1);
+        return drawn();
     }
 
     public static void Frames(int n)
